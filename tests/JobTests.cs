@@ -26,6 +26,7 @@ public class JobTests : IDisposable {
 	static void Level() {
 		Example.BuildGarage();
 		Do("play");
+		Assert.Equal("Level", Application.loadedLevelName);
 	}
 	static TrainSelection Trains => Example.Trains;
 	static Settings Sound => Example.Sound;
@@ -38,6 +39,7 @@ public class JobTests : IDisposable {
 	[Fact]
 	public void Browse_ShowsEachTrainWithItsSpecAndALockedTrainsPrice() {
 		Example.BuildGarage();
+		Assert.Equal("true", PlayerPrefs.GetString("TrainUnlocked1"));
 		Do("next");
 		Assert.True(Trains.AllCars[1].activeSelf && Trains.AllSpecs[1].activeSelf);
 		Assert.False(Trains.AllCars[0].activeSelf || Trains.AllSpecs[0].activeSelf);
@@ -175,7 +177,7 @@ public class JobTests : IDisposable {
 		Assert.Equal(65, Yaw(), 0.01f);
 		Assert.Equal(0, Cam.transform.position.y, 0.001f);
 		Do("reset");
-		Assert.InRange(Yaw(), -2, 0);
+		Assert.InRange(Yaw(), -2, -1);
 	}
 
 	[Fact]
