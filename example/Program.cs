@@ -42,7 +42,6 @@ public static class Example {
 	public static void BuildGarage() {
 		Engine.Unload();
 		Application.loadedLevelName = "Garage";
-		Passenger = null;
 		New("GameManager").AddComponent<GameManager>();
 		New("AdManager").AddComponent<AdManager>();
 		foreach (var menu in New("MenuManager").AddComponent<MenuManager>().Menus = Many("Menu", 4, null, 0)) menu.SetActive(false);
@@ -116,7 +115,7 @@ public static class Example {
 	public static bool Command(string line) {
 		var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
-		bool garage = Passenger == null;
+		bool garage = Application.loadedLevelName == "Garage";
 		try {
 			switch (w[0]) {
 				case "next" when garage: Trains.UpdateIndex(true); break;
@@ -159,7 +158,7 @@ public static class Example {
 	public static string State() {
 		var cam = OrbitCamera.instance;
 		string camera = $"\ncamera {cam.transform.position}, distance {cam.distance:0.##}";
-		if (Passenger == null)
+		if (Application.loadedLevelName == "Garage")
 			return $"car {Shown(Trains.AllCars)}, price {(Trains.PricePatch.activeSelf ? Trains.PriceText.text : "none")}, coins {Trains.MoneyAvail.text}, menu {Shown(MenuManager.instance.Menus)}, volume {AudioListener.volume}, icons {Sound.SoundButn.sprite.name} {Sound.MusicButton.sprite.name}" + camera;
 		return $"train {GameManager.instance.SelTrain}, shape {Shown(Shapes)}, passenger {Passenger.transform.position} {(Passenger.Child.activeSelf ? "shown" : "hidden")}, walker {Walker.transform.position}" + camera;
 	}
