@@ -38,9 +38,11 @@ public class Settings : MonoBehaviour {
         if (AudioListener.volume == 0) {
 			AudioListener.volume = 1;
             SoundButn.sprite = SoundSprites[1];
+            MusicButton.sprite = MusicSprites[1];
         } else {
 			AudioListener.volume = 0;
             SoundButn.sprite = SoundSprites[0];
+            MusicButton.sprite = MusicSprites[0];
         }
     }
 
@@ -48,9 +50,11 @@ public class Settings : MonoBehaviour {
         if (AudioListener.volume == 0) {
             AudioListener.volume = 1;
             MusicButton.sprite = MusicSprites[1];
+            SoundButn.sprite = SoundSprites[1];
         } else {
             AudioListener.volume = 0;
             MusicButton.sprite = MusicSprites[0];
+            SoundButn.sprite = SoundSprites[0];
         }
     }
 
