@@ -40,8 +40,7 @@ public static class Example {
 
 	/// <summary>The garage, as its inspector sets it; runs its first frame.</summary>
 	public static void BuildGarage() {
-		Engine.Unload();
-		Application.loadedLevelName = "Garage";
+		Application.LoadLevel("Garage");
 		New("GameManager").AddComponent<GameManager>();
 		New("AdManager").AddComponent<AdManager>();
 		foreach (var menu in New("MenuManager").AddComponent<MenuManager>().Menus = Many("Menu", 4, null, 0)) menu.SetActive(false);
@@ -68,8 +67,7 @@ public static class Example {
 
 	/// <summary>The level that the "Loading" level brings up; runs its first frame.</summary>
 	public static void BuildLevel() {
-		Engine.Unload();
-		Application.loadedLevelName = "Level";
+		Application.LoadLevel("Level");
 		New("GameManager").AddComponent<GameManager>();
 		var train = New("Train").transform;
 		Shapes = Many("Shape", 20, train);
