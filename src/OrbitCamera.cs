@@ -35,8 +35,7 @@ public class OrbitCamera : MonoBehaviour {
 	void Start () {
 		instance = this;
 		// The starting drift, decayed toward zero in LateUpdate during the intro period.
-		DiffValue = new Vector3 (-0.05f,-0.1f);
-		var position = target.transform.position;
+		DiffValue = new Vector2 (-0.05f,-0.1f);
 		var angles = transform.localEulerAngles;
 		x = angles.y;
 		y = angles.x;
@@ -53,7 +52,7 @@ public class OrbitCamera : MonoBehaviour {
 		x = XYResets.x;
 		y = XYResets.y;
 		DummyTimer = 0;
-		DiffValue = new Vector3 (-0.05f,-0.1f);
+		DiffValue = new Vector2 (-0.05f,-0.1f);
 	}
 	
 	// Update is called once per frame
@@ -66,7 +65,7 @@ public class OrbitCamera : MonoBehaviour {
 	
 		// After a crash the camera keeps a fixed slow sideways spin and ignores touch input.
 		if (GameManager.instance.Crashed) {
-			DiffValue = new Vector3 (-0.05f, 0f);
+			DiffValue = new Vector2 (-0.05f, 0f);
 		} else {
 			// DummyTimer grows by 0.1 per frame, so the intro drift lasts about 30 frames before
 			// touch takes over, whatever the frame rate.
@@ -101,13 +100,8 @@ public class OrbitCamera : MonoBehaviour {
 			negDistance = new Vector3 (0.0f, 0.0f, -distance);
 		else
 			negDistance = new Vector3 (0.0f, 0.0f, 1 * distance);
-		Vector3 somePos =  rotation * negDistance + target.localPosition + Shake;
-		
-		transform.localPosition = somePos;
-		Vector3 source = transform.position;
-		Vector3 target1 = target.position;
-		var rotat = target1 - source;
-		transform.rotation = Quaternion.LookRotation(rotat);
+		transform.localPosition = rotation * negDistance + target.localPosition + Shake;
+		transform.rotation = Quaternion.LookRotation(target.position - transform.position);
 	}
 	
 	/// <summary>
