@@ -8,10 +8,10 @@ public class ParkingSpot : MonoBehaviour {
     public Transform ShapesParent;
     GameObject[] TrainShapes;
 	void Start () {
-        TrainShapes = new GameObject[ShapesParent.transform.childCount];
+        TrainShapes = new GameObject[ShapesParent.childCount];
         for (int i = 0; i < TrainShapes.Length; i++)
         {
-            TrainShapes[i] = ShapesParent.transform.GetChild(i).gameObject;
+            TrainShapes[i] = ShapesParent.GetChild(i).gameObject;
             TrainShapes[i].SetActive(false);
         }
         // SelTrain is 1-based and the children must be in train-number order.

@@ -11,7 +11,7 @@ public class Patrol : MonoBehaviour {
     public int curAnim;
     // Use this for initialization
     void Start () {
-        Target = Pos2.transform.position;
+        Target = Pos2.position;
         if (curAnim > 0)
         {
             // Sets the animation on a later call rather than directly in Start.

@@ -25,7 +25,7 @@ public class TrainSelection : MonoBehaviour {
         PlayerPrefs.SetString ("TrainUnlocked1", "true");
         UpdateTrains();
         if (AdManager.instance) {
-			AdManager.instance.RunActions (global::AdManager.PageType.Upgrade, PlayerPrefs.GetInt ("LevelsUnlocked"), 0);
+			AdManager.instance.RunActions (AdManager.PageType.Upgrade, PlayerPrefs.GetInt ("LevelsUnlocked"), 0);
 		
 		}
 	}
