@@ -3,7 +3,7 @@ using UnityEngine;
 public class Passenger : MonoBehaviour {
     public Transform PathGroup, outPathGroup;
     Transform[] Path, stepOutPath;
-    Vector3 initPosition, initRotaion;
+    Vector3 initPosition, initRotation;
     public GameObject Child;
     Animator Anim;
     public float StepoutDelay = 1f, StepInDelay = 0.6f;
@@ -11,7 +11,7 @@ public class Passenger : MonoBehaviour {
     void Awake()
     {
         initPosition = transform.localPosition;
-        initRotaion = transform.localRotation.eulerAngles;
+        initRotation = transform.localRotation.eulerAngles;
         Path = new Transform[PathGroup.childCount];
         for (int i = 0; i < PathGroup.childCount; i++)
         {
@@ -60,7 +60,7 @@ public class Passenger : MonoBehaviour {
         Anim.SetInteger("CurAnim", 0);
         Anim.SetTrigger("Transit");
         transform.localPosition = initPosition;
-        transform.localRotation = Quaternion.Euler(initRotaion);
+        transform.localRotation = Quaternion.Euler(initRotation);
         Child.SetActive(true);
        
     }
