@@ -23,18 +23,17 @@ public class PinchZoom : MonoBehaviour
 			Vector2 touchOnePrevPos = touchOne.position - touchOne.deltaPosition;
 
 			// calculate distance they have made:
-			float currDistance;
-			currDistance = (touchZeroPrevPos - touchOnePrevPos).magnitude;
+			float prevTouchDistance = (touchZeroPrevPos - touchOnePrevPos).magnitude;
 			float curTouchDistance = (touchZero.position - touchOne.position).magnitude;
 			// Fingers moving apart give a negative difference, so the distance shrinks and the
 			// camera moves closer.
-			float deltaMagnitueDiff = currDistance - curTouchDistance;
+			float deltaMagnitudeDiff = prevTouchDistance - curTouchDistance;
 
 			// Limits zoom to 0.8 units per frame, and the distance stays within 4..30, separate
 			// from OrbitCamera's distanceMin and distanceMax.
-			deltaMagnitueDiff = Mathf.Clamp (deltaMagnitueDiff, -0.8f, 0.8f);
+			deltaMagnitudeDiff = Mathf.Clamp (deltaMagnitudeDiff, -0.8f, 0.8f);
 
-               OrbitCamera.instance.distance = Mathf.Clamp(OrbitCamera.instance.distance + deltaMagnitueDiff,4,30);
+               OrbitCamera.instance.distance = Mathf.Clamp(OrbitCamera.instance.distance + deltaMagnitudeDiff,4,30);
         } else {
             TouchPad.isActive = true;
         }
