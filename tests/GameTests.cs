@@ -6,10 +6,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs through the example's scenes and lines, each from empty preferences.
+/// The scripts through the example's scenes and lines, each from empty preferences.
 /// </summary>
-public class JobTests : IDisposable {
-	public JobTests() {
+public class GameTests : IDisposable {
+	public GameTests() {
 		PlayerPrefs.path = Path.GetTempFileName();
 		AudioListener.volume = 1;
 	}
