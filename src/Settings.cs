@@ -47,15 +47,7 @@ public class Settings : MonoBehaviour {
     }
 
     public void Mute1(){
-        if (AudioListener.volume == 0) {
-            AudioListener.volume = 1;
-            MusicButton.sprite = MusicSprites[1];
-            SoundButn.sprite = SoundSprites[1];
-        } else {
-            AudioListener.volume = 0;
-            MusicButton.sprite = MusicSprites[0];
-            SoundButn.sprite = SoundSprites[0];
-        }
+        Mute();
     }
 
     public void UpdateAudioSettings(){
